@@ -1,0 +1,17 @@
+namespace NorviVia.UpdateManager.V2.ViewModel
+{
+  public enum UpdateStates
+  {
+    Initialization,
+    NoUpdatesAvailable,
+    UpdatesAvailable,
+    UpdateNotPossible,
+    ApplicationIsRunning,
+    UpdateInProgress,
+    UpdateSuccessfull,
+    UpdatesPrepared,
+    UpdatesAreBeeingPrepared,
+    UpdateManagerRestarted,
+    ColdUpdateInProgress
+  }
+}
