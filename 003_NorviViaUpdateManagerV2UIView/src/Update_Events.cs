@@ -77,6 +77,7 @@ namespace NorviVia.UpdateManager.V2.UI.View
 					FinishedState = s => s == UpdateStates.Finished,
 					ErrorState = s => s == UpdateStates.Error
 				});
+			UpdateProcessList.ItemsSource = ViewableUpdateProcessList;
 		}
 		
 		/// <summary>
@@ -95,6 +96,7 @@ namespace NorviVia.UpdateManager.V2.UI.View
 				return;
 
 			vm.PropertyChanged += new PropertyChangedEventHandler(vm_PropertyChanged);
+			ApplicationName.Text = vm.UpdateConfig.GetApplicationName();
 		}
 		
         #region Setting UI State depending on UpdateStates

@@ -23,10 +23,7 @@ namespace NorviVia.UpdateManager.V2
       {
         // update.xml is read from the folder of this assembly, not from the working directory, so
         // it is found however the host process was started.
-        var localConfig =
-          Serialization.Deserialize<LocalUpdateConfig>(
-            File.ReadAllText(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "update.xml")));
-        var updateConfig = GetUpdateConfigFromLocalConfig(localConfig);
+        var updateConfig = GetUpdateConfigFromUpdateXml();
         if (startIfLocalUpdatesAvailable && !UpdateLogic.CheckForLocalUpates())
         {
           throw new UpdateException("Keine lokalen Updates verfügbar");
@@ -65,6 +62,14 @@ namespace NorviVia.UpdateManager.V2
       {
         throw new UpdateManagerNotStartedException("Der UpdateManager konnte nicht gestartet werden.", ex);
       }
+    }
+
+    internal static UpdateConfig GetUpdateConfigFromUpdateXml()
+    {
+      var localConfig =
+        Serialization.Deserialize<LocalUpdateConfig>(
+          File.ReadAllText(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "update.xml")));
+      return GetUpdateConfigFromLocalConfig(localConfig);
     }
 
     public static UpdateConfig GetUpdateConfigFromLocalConfig(LocalUpdateConfig localConfig)

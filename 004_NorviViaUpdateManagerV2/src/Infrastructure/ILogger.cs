@@ -7,6 +7,6 @@ namespace NorviVia.UpdateManager.V2.Infrastructure
   {
     void Error(Exception error, UpdateStates errorState, string errorMsg = null);
 
-    void Info(string infoMsg);
+    void Info(string infoMsg, params object[] args);
   }
 }

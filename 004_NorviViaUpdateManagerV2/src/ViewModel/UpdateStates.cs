@@ -12,6 +12,14 @@ namespace NorviVia.UpdateManager.V2.ViewModel
     UpdatesPrepared,
     UpdatesAreBeeingPrepared,
     UpdateManagerRestarted,
-    ColdUpdateInProgress
+    ColdUpdateInProgress,
+    CheckForUpdates,
+    DownloadUpdatesFeed,
+    DownloadedUpdatesFeed,
+    WaitForProgramExit,
+    ExitProgram,
+    Finished,
+    Error,
+    UpdateManagerClosed
   }
 }
