@@ -10,7 +10,7 @@ using NorviVia.UpdateManager.V2.Base.Tasks;
 
 namespace NorviVia.UpdateService
 {
-  [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
+  [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, IncludeExceptionDetailInFaults = true)]
   public class UpdateService : IUpdateService
   {
     private readonly string _credentials;
