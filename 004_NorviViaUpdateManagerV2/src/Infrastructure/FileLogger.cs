@@ -10,13 +10,12 @@ namespace NorviVia.UpdateManager.V2.Infrastructure
   public class FileLogger : ILogger
   {
     private readonly object _lock = new object();
+    private readonly string _logFile;
 
     public FileLogger(string logFolder)
     {
-      this.LogFile = Path.Combine(logFolder, "UpdateManager.log");
+      this._logFile = Path.Combine(logFolder, "UpdateManager.log");
     }
-
-    public string LogFile { get; private set; }
 
     public void Error(Exception error, UpdateStates errorState, string errorMsg = null)
     {
@@ -32,7 +31,7 @@ namespace NorviVia.UpdateManager.V2.Infrastructure
     {
       lock (this._lock)
       {
-        File.AppendAllText(this.LogFile, $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} {entry}{Environment.NewLine}");
+        File.AppendAllText(this._logFile, $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} {entry}{Environment.NewLine}");
       }
     }
   }
