@@ -91,11 +91,11 @@ namespace NorviVia.UpdateManager.V2
     }
 
     /// <summary>
-    /// Startet den Update-Lauf in einem eigenen Thread.
+    /// Startet den Update-Lauf in einem eigenen Thread. Er hält den Prozess am Leben, bis der Lauf (auch ein Rollback nach Abort) beendet ist.
     /// </summary>
     public void StartUpdate()
     {
-      this._runThread = new Thread(this.RunUpdate) { IsBackground = true, Name = "UpdateLogic" };
+      this._runThread = new Thread(this.RunUpdate) { Name = "UpdateLogic" };
       this._runThread.Start();
     }
 

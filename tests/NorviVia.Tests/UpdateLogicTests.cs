@@ -37,13 +37,18 @@ namespace NorviVia.Tests
     {
       var logic = new UpdateLogic(_folder.Config);
       logic.StartUpdate();
+      WaitFor(() => logic.UpdateCanBeClosed);
+      return logic;
+    }
+
+    private static void WaitFor(Func<bool> condition)
+    {
       var watch = Stopwatch.StartNew();
-      while (!logic.UpdateCanBeClosed && watch.Elapsed < TimeSpan.FromSeconds(60))
+      while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(60))
       {
         Thread.Sleep(50);
       }
-      Assert.True(logic.UpdateCanBeClosed, logic.Information);
-      return logic;
+      Assert.True(condition(), UpdateLogic.Instance.Information);
     }
 
     [Fact]
@@ -77,6 +82,22 @@ namespace NorviVia.Tests
 
       Assert.Equal(UpdateStates.Error, logic.UpdateState);
       Assert.Equal("old a", _folder.AppFile("a.txt"));
+    }
+
+    [Fact]
+    public void AbortWhileWaitingForTheProgramEndsClosedWithFilesUntouched()
+    {
+      _folder.AddRelease("2.1.0.0", new Dictionary<string, string> { { "a.txt", "a 2.1" } });
+      _folder.Config.UpdateProcessName = Process.GetCurrentProcess().ProcessName;
+      var logic = new UpdateLogic(_folder.Config);
+      logic.StartUpdate();
+      WaitFor(() => logic.UpdateState == UpdateStates.WaitForProgramExit);
+
+      logic.Abort(true);
+      WaitFor(() => logic.UpdateState == UpdateStates.UpdateManagerClosed);
+
+      Assert.Equal("old a", _folder.AppFile("a.txt"));
+      Assert.Equal("application", _folder.AppFile("App.exe"));
     }
 
     [Fact]

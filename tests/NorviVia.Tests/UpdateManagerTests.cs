@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -107,7 +108,7 @@ namespace NorviVia.Tests
     {
       var product = typeof(UpdateProcessHelper).Assembly.GetCustomAttribute<AssemblyProductAttribute>().Product;
       var configFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), product, "UpdateConfig_Test.xml");
-      UpdateTestFolder.WriteConfig(new UpdateConfig { ResourceFolder = "releases", ProxyUsername = "proxyUser", ProxyPassword = "secret" }, configFile);
+      UpdateTestFolder.WriteConfig(new UpdateConfig { ResourceFolder = "releases", ProxyUsername = "proxyUser", ProxyPassword = "secret", UpdateProcessName = "MyApp" }, configFile);
       var localConfig = Serialization.Deserialize<LocalUpdateConfig>(
         "<Update xmlns=\"UpdateManager.Local\"><UpdateConfigFilename>{UpdateManagerCommonAppData}/UpdateConfig_Test.xml</UpdateConfigFilename></Update>");
       try
@@ -116,6 +117,7 @@ namespace NorviVia.Tests
 
         Assert.Equal("releases", config.ResourceFolder);
         Assert.Equal("proxyUser", config.ProxyUsername);
+        Assert.Equal("MyApp", config.UpdateProcessName);
         Assert.NotEqual("secret", config.ProxyPasswordSecured);
         Assert.DoesNotContain("secret", File.ReadAllText(configFile));
         Assert.Equal("secret", UpdateProcessHelper.Decrypt(config.ProxyPasswordSecured));
@@ -147,6 +149,8 @@ namespace NorviVia.Tests
       var updaterFolder = Directory.GetDirectories(Path.GetTempPath()).Except(before)
         .Single(folder => File.Exists(Path.Combine(folder, "UpdateManager.v2.exe")));
       Assert.Equal("UpdateManager.v2", AssemblyName.GetAssemblyName(Path.Combine(updaterFolder, "UpdateManager.v2.exe")).Name);
+      Assert.Equal(typeof(UpdateProcessHelper).Assembly.GetCustomAttribute<AssemblyProductAttribute>().Product,
+        FileVersionInfo.GetVersionInfo(Path.Combine(updaterFolder, "UpdateManager.v2.exe")).ProductName);
       Assert.Equal(File.ReadAllText(Path.Combine(LibraryFolder, "update.xml")), File.ReadAllText(Path.Combine(updaterFolder, "update.xml")));
     }
 

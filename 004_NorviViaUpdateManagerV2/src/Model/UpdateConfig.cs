@@ -289,9 +289,13 @@ namespace NorviVia.UpdateManager.V2.Model
         [OnDeserialized]
         void OnDeserialized(StreamingContext context)
         {
-            // These assignments run after the members are read, so any UpdateProcessName,
-            // UpdateExecutableName or dependency list in the file is overwritten.
-            this.UpdateProcessName = "UpdateManagerProcess";
+            // These assignments run after the members are read. An UpdateProcessName from the file
+            // is kept; UpdateExecutableName and the dependency list are always set.
+            if (string.IsNullOrEmpty(this.UpdateProcessName))
+            {
+                this.UpdateProcessName = "UpdateManagerProcess";
+            }
+
             this.UpdateExecutableName = "UpdateManager.v2.exe";
 
             this.DependenciesForColdUpdate = new List<string> { "update.xml" };
