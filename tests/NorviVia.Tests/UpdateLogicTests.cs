@@ -67,9 +67,14 @@ namespace NorviVia.Tests
     [Fact]
     public void NoNewerReleaseLeavesTheStateAtCheckForUpdates()
     {
+      // The program's file version has text after its number, as many programs' versions do.
+      _folder.Config.ProgrammPathAndFile = _folder.WriteVersionedFile("Versioned.exe", "2.1.0.0 (release)");
+      _folder.AddRelease("2.1.0.0", new Dictionary<string, string> { { "a.txt", "a 2.1" } });
+
       var logic = Run();
 
       Assert.Equal(UpdateStates.CheckForUpdates, logic.UpdateState);
+      Assert.Equal("old a", _folder.AppFile("a.txt"));
     }
 
     [Fact]

@@ -40,6 +40,14 @@ namespace NorviVia.Tests
       Assert.True(condition.Check());
       condition.ComparisonType = "above";
       Assert.False(condition.Check());
+
+      // A file version with text after its number, as many programs' versions do.
+      var folder = new UpdateTestFolder();
+      condition.FilePath = folder.AppFolder;
+      condition.FileName = Path.GetFileName(folder.WriteVersionedFile("Versioned.dll", "1.2.3.4 (release)"));
+      condition.Version = "1.2.3.4";
+      condition.ComparisonType = "is";
+      Assert.True(condition.Check());
     }
 
     [Fact]
@@ -55,6 +63,9 @@ namespace NorviVia.Tests
       Assert.True(condition.Check());
       condition.ComparisonType = "version above";
       Assert.False(condition.Check());
+      condition.ComparisonType = null;
+      condition.Contains = "1.2";
+      Assert.True(condition.Check());
     }
 
     [Fact]
@@ -108,7 +119,7 @@ namespace NorviVia.Tests
     {
       var product = typeof(UpdateProcessHelper).Assembly.GetCustomAttribute<AssemblyProductAttribute>().Product;
       var configFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), product, "UpdateConfig_Test.xml");
-      UpdateTestFolder.WriteConfig(new UpdateConfig { ResourceFolder = "releases", ProxyUsername = "proxyUser", ProxyPassword = "secret", UpdateProcessName = "MyApp" }, configFile);
+      UpdateTestFolder.WriteConfig(new UpdateConfig { ResourceFolder = "releases", ProxyUsername = "proxyUser", ProxyPassword = "secret", UpdateProcessName = "MyApp", UpdateExecutableName = "Updater.exe" }, configFile);
       var localConfig = Serialization.Deserialize<LocalUpdateConfig>(
         "<Update xmlns=\"UpdateManager.Local\"><UpdateConfigFilename>{UpdateManagerCommonAppData}/UpdateConfig_Test.xml</UpdateConfigFilename></Update>");
       try
@@ -118,6 +129,7 @@ namespace NorviVia.Tests
         Assert.Equal("releases", config.ResourceFolder);
         Assert.Equal("proxyUser", config.ProxyUsername);
         Assert.Equal("MyApp", config.UpdateProcessName);
+        Assert.Equal("Updater.exe", config.UpdateExecutableName);
         Assert.NotEqual("secret", config.ProxyPasswordSecured);
         Assert.DoesNotContain("secret", File.ReadAllText(configFile));
         Assert.Equal("secret", UpdateProcessHelper.Decrypt(config.ProxyPasswordSecured));

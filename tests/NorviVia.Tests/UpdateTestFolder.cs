@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Reflection;
+using System.Reflection.Emit;
 using System.Runtime.Serialization;
 using NorviVia.UpdateManager.V2.Model;
 
@@ -55,6 +57,19 @@ namespace NorviVia.Tests
           }
         }
       }
+    }
+
+    /// <summary>
+    /// Writes an assembly with the given file version into the application folder and returns its path.
+    /// </summary>
+    public string WriteVersionedFile(string fileName, string fileVersion)
+    {
+      var builder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName(Path.GetFileNameWithoutExtension(fileName)), AssemblyBuilderAccess.Save, AppFolder);
+      builder.SetCustomAttribute(new CustomAttributeBuilder(typeof(AssemblyFileVersionAttribute).GetConstructor(new[] { typeof(string) }), new object[] { fileVersion }));
+      builder.DefineVersionInfoResource();
+      builder.DefineDynamicModule(fileName);
+      builder.Save(fileName);
+      return Path.Combine(AppFolder, fileName);
     }
 
     public static void WriteConfig(UpdateConfig config, string path)

@@ -244,7 +244,10 @@ namespace NorviVia.Imaging.Filters
 			{
 				dstImage.UnlockBits(dstData);
 			}
-			return UnmanagedImage.FromManagedImage(dstImage);
+			using (dstImage)
+			{
+				return UnmanagedImage.FromManagedImage(dstImage);
+			}
 		}
 	}
 }

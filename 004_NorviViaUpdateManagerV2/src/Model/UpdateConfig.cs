@@ -7,6 +7,7 @@ namespace NorviVia.UpdateManager.V2.Model
     using System.Linq;
     using System.Reflection;
     using System.Runtime.Serialization;
+    using System.Text.RegularExpressions;
 
     using NorviVia.UpdateManager.V2.Infrastructure;
 
@@ -289,14 +290,17 @@ namespace NorviVia.UpdateManager.V2.Model
         [OnDeserialized]
         void OnDeserialized(StreamingContext context)
         {
-            // These assignments run after the members are read. An UpdateProcessName from the file
-            // is kept; UpdateExecutableName and the dependency list are always set.
+            // These assignments run after the members are read. An UpdateProcessName or
+            // UpdateExecutableName from the file is kept; the dependency list is always set.
             if (string.IsNullOrEmpty(this.UpdateProcessName))
             {
                 this.UpdateProcessName = "UpdateManagerProcess";
             }
 
-            this.UpdateExecutableName = "UpdateManager.v2.exe";
+            if (string.IsNullOrEmpty(this.UpdateExecutableName))
+            {
+                this.UpdateExecutableName = "UpdateManager.v2.exe";
+            }
 
             this.DependenciesForColdUpdate = new List<string> { "update.xml" };
         }
@@ -310,10 +314,10 @@ namespace NorviVia.UpdateManager.V2.Model
             {
                 try
                 {
-                    // Any failure gives 0.0: a missing file, a null FileVersion, or a string
-                    // Version cannot parse, such as "1.0 beta".
+                    // Only the version number in FileVersion counts, so "1.0 beta" gives 1.0. Any
+                    // failure gives 0.0: a missing file, a null FileVersion, or one with no number.
                     var fileVer = System.Diagnostics.FileVersionInfo.GetVersionInfo(this.ProgrammPathAndFile);
-                    return new Version(fileVer.FileVersion);
+                    return new Version(Regex.Match(fileVer.FileVersion, @"\d+(\.\d+){1,3}").Value);
                 }
                 catch { }
 

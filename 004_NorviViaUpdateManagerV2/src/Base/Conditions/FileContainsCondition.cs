@@ -40,7 +40,7 @@ namespace NorviVia.UpdateManager.V2.Base.Conditions
         return true;
       }
 
-      if (this.ComparisonType.Contains("version"))
+      if (this.ComparisonType != null && this.ComparisonType.Contains("version"))
       {
         if (!Version.TryParse(this.Contains, out Version customVersion))
         {

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.Serialization;
+using System.Text.RegularExpressions;
 
 namespace NorviVia.UpdateManager.V2.Base.Conditions
 {
@@ -35,7 +36,7 @@ namespace NorviVia.UpdateManager.V2.Base.Conditions
         return true;
       }
 
-      var fileVersionInfo = new Version(versionInfo.FileVersion.Replace(", ", "."));
+      var fileVersionInfo = new Version(Regex.Match(versionInfo.FileVersion.Replace(", ", "."), @"\d+(\.\d+){1,3}").Value);
       var customVersion = this.Version != null ? new Version(this.Version) : new Version();
 
       switch (this.ComparisonType)

@@ -176,7 +176,7 @@ namespace NorviVia.UpdateManager.V2.Base.Tasks
           FileSizeInBytes = fileCount,
           Percentage = (int)(((float)filePosition / fileCount) * 100),
           Message = $"Aktualisiere... ({filePosition} / {fileCount} fertig gestellt)",
-          StillWorking = filePosition == fileCount
+          StillWorking = filePosition != fileCount
         });
     }
 
