@@ -86,11 +86,11 @@ namespace NorviVia.Imaging.Filters
 			List<PointF> tempPoints = new List<PointF>();
 			// Every source pixel is pushed through the homography to find the output extents, so
 			// the cost grows with width times height.
-			for (int y = 0; y < width; y++)
+			for (int x = 0; x < width; x++)
 			{
-				for (int x = 0; x < height; x++)
+				for (int y = 0; y < height; y++)
 				{
-					tempPoints.Add(new PointF(y, x));
+					tempPoints.Add(new PointF(x, y));
 				}
 			}
 
@@ -167,8 +167,8 @@ namespace NorviVia.Imaging.Filters
 				byte* dst = (byte*)dstImg.ImageData.ToPointer();
 				byte* src = (byte*)srcImage.ImageData.ToPointer();
 				byte* dstBase = dst;
-				int xMax = (int)(srcWidth - 1);
-				int yMax = (int)(srcHeight - 1);
+				int xMax = srcWidth - 1;
+				int yMax = srcHeight - 1;
 				System.Drawing.PointF[] srcPts = new System.Drawing.PointF[1];
 
 				for (int dstY = 0; dstY < _bottom; dstY++)
