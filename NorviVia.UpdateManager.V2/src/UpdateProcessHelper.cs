@@ -44,7 +44,7 @@ namespace NorviVia.UpdateManager.V2
           WorkingDirectory = Environment.CurrentDirectory,
           FileName = Path.Combine(currentDirectory, updateConfig.UpdateExecutableName),
           Arguments = string.Format("\"{0}\" {1}", updateConfig.UpdateProcessName,
-                                     startAutomaticUpdate ? "/automaticupdate" : string.Empty)
+                                     startAutomaticUpdate ? StartParameter.AUTOMATIC_UPDATE : string.Empty)
         };
         if (runMinimized)
         {

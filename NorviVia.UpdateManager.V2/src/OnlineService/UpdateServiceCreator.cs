@@ -77,7 +77,7 @@ namespace NorviVia.UpdateManager.V2.OnlineService
 
             if (updateConfig.ProxyAddress != null)
             {
-                var proxy = new WebProxy(
+                return new WebProxy(
                     new Uri($"{ (updateConfig.UseSecureProtocol ? "https" : "http")}://{updateConfig.ProxyAddress.Host}:{updateConfig.ProxyAddress.Port}"))
                                 {
                                     //unsecure but needed by default... the password is stored in the users personal ressources
@@ -86,8 +86,6 @@ namespace NorviVia.UpdateManager.V2.OnlineService
                                         updateConfig.ProxyUsername,
                                         EncryptionHelper.Decrypt(updateConfig.ProxyPasswordSecured))
                                 };
-
-                return proxy;
             }
 
             // No proxy was configured, so requests go direct.
