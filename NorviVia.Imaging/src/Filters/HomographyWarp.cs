@@ -83,18 +83,18 @@ namespace NorviVia.Imaging.Filters
 			MatrixH homography = Tools.Homography(srcPts, destPts);
 
 			// find the bounds of destination extents
-			List<PointF> tempPoints = new List<PointF>();
+			List<PointF> srcPixelPoints = new List<PointF>();
 			// Every source pixel is pushed through the homography to find the output extents, so
 			// the cost grows with width times height.
 			for (int x = 0; x < width; x++)
 			{
 				for (int y = 0; y < height; y++)
 				{
-					tempPoints.Add(new PointF(x, y));
+					srcPixelPoints.Add(new PointF(x, y));
 				}
 			}
 
-			PointF[] xfCoordinates = homography.TransformPoints(tempPoints.ToArray());
+			PointF[] xfCoordinates = homography.TransformPoints(srcPixelPoints.ToArray());
 			PointF[] xfBounds = homography.TransformPoints(srcPts);
 
 			// These sentinels let the first transformed point set both bounds of each axis.
@@ -169,7 +169,7 @@ namespace NorviVia.Imaging.Filters
 				byte* dstBase = dst;
 				int xMax = srcWidth - 1;
 				int yMax = srcHeight - 1;
-				System.Drawing.PointF[] srcPts = new System.Drawing.PointF[1];
+				System.Drawing.PointF[] dstPts = new System.Drawing.PointF[1];
 
 				for (int dstY = 0; dstY < _bottom; dstY++)
 				{
@@ -180,9 +180,9 @@ namespace NorviVia.Imaging.Filters
 					{
 						// The offset is removed before inverse mapping to return to the unshifted
 						// plane.
-						srcPts[0].X = dstX - _offsetX;
-						srcPts[0].Y = dstY - _offsetY;
-						PointF[] xfPts = _homographyInv.TransformPoints(srcPts);
+						dstPts[0].X = dstX - _offsetX;
+						dstPts[0].Y = dstY - _offsetY;
+						PointF[] xfPts = _homographyInv.TransformPoints(dstPts);
 						double x = xfPts[0].X;
 						double y = xfPts[0].Y;
 
