@@ -35,14 +35,14 @@ namespace NorviVia.UpdateManager.V2
 
         // A fresh GUID-named folder under the temp path keeps each extracted updater apart from
         // earlier runs, so an old copy that is still running or locked is never overwritten.
-        var currentDirectory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-        UpdateIpc.ExtractUpdaterFromResource(currentDirectory, updateConfig.UpdateExecutableName);
+        var updaterDirectory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        UpdateIpc.ExtractUpdaterFromResource(updaterDirectory, updateConfig.UpdateExecutableName);
 
         var startInfo = new ProcessStartInfo
         {
           UseShellExecute = true,
           WorkingDirectory = Environment.CurrentDirectory,
-          FileName = Path.Combine(currentDirectory, updateConfig.UpdateExecutableName),
+          FileName = Path.Combine(updaterDirectory, updateConfig.UpdateExecutableName),
           Arguments = string.Format("\"{0}\" {1}", updateConfig.UpdateProcessName,
                                      startAutomaticUpdate ? StartParameter.AUTOMATIC_UPDATE : string.Empty)
         };

@@ -36,18 +36,18 @@ namespace NorviVia.UpdateManager.V2.Base.Conditions
         return true;
       }
 
-      var fileVersionInfo = new Version(Regex.Match(versionInfo.FileVersion.Replace(", ", "."), @"\d+(\.\d+){1,3}").Value);
+      var fileVersion = new Version(Regex.Match(versionInfo.FileVersion.Replace(", ", "."), @"\d+(\.\d+){1,3}").Value);
       var customVersion = this.Version != null ? new Version(this.Version) : new Version();
 
       switch (this.ComparisonType)
       {
         case "above":
-          return customVersion < fileVersionInfo;
+          return customVersion < fileVersion;
         case "is":
-          return customVersion == fileVersionInfo;
+          return customVersion == fileVersion;
         case "below":
         default:
-          return customVersion > fileVersionInfo;
+          return customVersion > fileVersion;
       }
     }
   }
